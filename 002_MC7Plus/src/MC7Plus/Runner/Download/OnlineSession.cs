@@ -5,13 +5,10 @@ using System.Net;
 using System.Collections.Generic;
 using AX.Simatic.Monitor.WatchTable;
 using AX.Simatic.Monitor.TIS.Protocol;
-using Siemens.Automation.OMSPlus.Managed;
 
-using AX.Simatic.OMS.Utils.PlcCommands.Base;
 using AX.Simatic.OMS.Commons;
 using AxUnit.Runner.Core;
 using AX.Simatic.Monitor.PlcCommands;
-using AX.Simatic.Monitor.TIS.Protocol.UsefulTypes;
 
 namespace MC7Plus.Runner.Download
 {
