@@ -3,6 +3,8 @@ using AxUnit.Runner.Core;
 using AxUnit.Runner.Core.FileReader;
 using AxUnit.Runner.Core.Runner;
 using MC7Plus.Runner.Download;
+using Runner_MC7plus;
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
@@ -22,15 +24,15 @@ namespace MC7plus.Runner.CliPlugin
             // that entry is absent or repeated, and the inner Single throws unless exactly one
             // value was given.
             string blockPath = parameter.Single(p => p.Item1.Equals("-i|--input")).Item2.Single();
-            var iP = parameter.Single(p => p.Item1.Equals("-t|--targetIP"));
+            var ipParameter = parameter.Single(p => p.Item1.Equals("-t|--targetIP"));
             // Only an address that parses passes; a host name or malformed text ends creation here
             // rather than at download time.
-            if (!IPAddress.TryParse(iP.Item2.Single(), out var control))
+            if (!IPAddress.TryParse(ipParameter.Item2.Single(), out var ipAddress))
             {
-                throw new System.InvalidOperationException($"The IP '{iP.Item2.Single()}' is not valid IP-Address");
+                throw new InvalidOperationException($"The IP '{ipParameter.Item2.Single()}' is not valid IP-Address");
             }
 
-            return new global::Runner_MC7plus.Mc7PlusEngine(new Mc7pDownloadable(control, blockPath));
+            return new Mc7PlusEngine(new Mc7pDownloadable(ipAddress, blockPath));
         }
 
         public List<CliOption> GetPossibleCliOptions()
