@@ -32,15 +32,14 @@ namespace MC7Plus.Runner.ValueAccess
             // Reads at most 200 symbols per request; 450 names take three requests (200, 200, 50).
             var reader = new ChunkReader(200);
 
-            var result = reader.ReadChunks(symNames, (chunk) =>
+            return reader.ReadChunks(symNames, (chunk) =>
             {
                 var currentChunk = chunk.ToArray();
-                var sigAdr = currentChunk.Select(csl => new global::AX.Simatic.Monitor.WatchTable.SymbolAddress(csl)).ToArray();
-                var values = Monitor.ReadValuesFromMonitor(sigAdr);
+                var symbolAddresses = currentChunk.Select(symName => new SymbolAddress(symName)).ToArray();
+                var values = Monitor.ReadValuesFromMonitor(symbolAddresses);
                 return (currentChunk.AsEnumerable(), values);
             })
             .ToArray();
-            return result;
         }
 
         /// <summary>
@@ -53,10 +52,10 @@ namespace MC7Plus.Runner.ValueAccess
             {
                 case TypeCode.Boolean: return (m, name) => m.GetBoolValue(name); 
                 case TypeCode.Byte: return (m, name) => m.GetByteValue(name);
-                case TypeCode.UInt16: return ((m, name) => m.GetUIntValue(name));
+                case TypeCode.UInt16: return (m, name) => m.GetUIntValue(name);
                 case TypeCode.Int16: return (m, name) => m.GetIntValue(name);
                 default: throw new ArgumentException($"Unhandled type code {typeCode}");
-            };
+            }
         }
 
         public T ReadSingleValue<T>(string name)
@@ -74,7 +73,7 @@ namespace MC7Plus.Runner.ValueAccess
             // empty-list exception.
             var symNames = Enumerable.Range(0, length).Select(i => $"{name}[{i}]").ToArray();
             symNames.ToList().ForEach(Console.WriteLine);
-            return ReadBunch<T>(symNames).Select(r => (r.value)).ToArray();
+            return ReadBunch<T>(symNames).Select(r => r.value).ToArray();
         }
 
         public (string name, T value)[] ReadBunch<T>(IEnumerable<string> names)
@@ -82,14 +81,12 @@ namespace MC7Plus.Runner.ValueAccess
             var res = ReadValues(names);
             var getFn = GetReadingFnFromType(typeof(T));
 
-            var r = res.SelectMany(values =>
+            return res.SelectMany(values =>
             {
                 // Each name is looked up in the result of the chunk it was read with.
                 return values.symNames.Select(name => (name, value: (T)getFn(values.values, name)));
             })
             .ToArray();
-
-            return r;
         }
 
         public bool ReadBool(string name)
