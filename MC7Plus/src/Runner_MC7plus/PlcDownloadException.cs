@@ -13,7 +13,7 @@ namespace Runner_MC7plus
         public List<string> LogEntries { get; private set; }
 
         public PlcDownloadException(string binaryDir, IPAddress ipAddress, List<string> downloadLog)
-            : base($"Could not download binaries from {binaryDir} to PLC {ipAddress.ToString()}")
+            : base($"Could not download binaries from {binaryDir} to PLC {ipAddress}")
         {
             // Copies the entries so later logging does not change what this exception reports.
             LogEntries = new List<string>();

@@ -10,7 +10,7 @@ namespace Runner_MC7plus
     public class PlcNotReachableException : Exception
     {
         public PlcNotReachableException(IPAddress ip)
-            : base($"The PLC {ip.ToString()} is not reachable")
+            : base($"The PLC {ip} is not reachable")
         {
 
         }

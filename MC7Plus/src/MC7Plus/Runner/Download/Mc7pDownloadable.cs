@@ -28,12 +28,9 @@ namespace MC7Plus.Runner.Download
             var factory = new SimaticLoaderFactory();
             var loader = factory.CreatePlc1500(logger, IpAddress.ToString(), string.Empty, null);
             var options = new DownloadOptions(LoadableDirectory, true, false, false, string.Empty);
-            var task = loader.DownloadAsync(options);
             // Blocks until the asynchronous download finishes; download errors come out of Result
             // wrapped in an AggregateException.
-            var result = task.Result;
-
-            return result;
+            return loader.DownloadAsync(options).Result;
         }
 
         public IOnlineSession ConnectToSession()

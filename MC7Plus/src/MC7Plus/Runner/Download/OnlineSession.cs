@@ -23,11 +23,11 @@ namespace MC7Plus.Runner.Download
 
         public IOmsSession Session { get; }
 
-        public OnlineSession(IPAddress IpAddress,
+        public OnlineSession(IPAddress ipAddress,
             Func<IPAddress, IOmsSession> omsSessionProvider,
             Func<IOmsSession, IMonitor> monProvider)
         {
-            this.Session = omsSessionProvider(IpAddress);
+            this.Session = omsSessionProvider(ipAddress);
             this.Monitor = monProvider(Session);
 
             // Subscribed before any job exists, so no result is missed.
