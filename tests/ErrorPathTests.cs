@@ -13,7 +13,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The rules and error paths the jobs rest on.
+    /// The rules and error paths that the plug-in and the engine rest on.
     /// </summary>
     public class ErrorPathTests
     {

@@ -8,9 +8,9 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// One test a job, through the plug-in as the runner joins it.
+    /// What the runner gets through the plug-in, from its options to the end of a run.
     /// </summary>
-    public class JobTests
+    public class PluginTests
     {
         [Fact]
         public void GetPossibleCliOptions_DeclaresTheRequiredTargetIp()
